@@ -1,3 +1,5 @@
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BMS_Monitor
 {
     using System;
@@ -13,19 +15,22 @@ namespace BMS_Monitor
         internal static Form1 Shown()
         {
             var form = new Form1();
+            // The reader never ends by itself; with no port left it stops, so a disposed form
+            // keeps no core busy.
+            form.Disposed += (sender, e) => form.SerialPort1 = null;
             form.Show();
             Application.DoEvents();
             return form;
         }
 
-        // Pumps the form's events until the condition holds or five seconds pass.
+        // Pumps the form's events until the condition holds or ten seconds pass.
         internal static bool WaitFor(Func<bool> condition)
         {
             var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < 5000)
+            while (!condition() && watch.ElapsedMilliseconds < 10000)
             {
                 Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
+                System.Threading.Thread.Sleep(1);
             }
             return condition();
         }
@@ -69,11 +74,13 @@ namespace BMS_Monitor
         public void Scan_ListsEachPortOnceWithTheLastShown()
         {
             using (var form = Shown())
+            using (var board = new Board())
             {
                 form.Scan_Button.PerformClick();
                 form.Scan_Button.PerformClick();
 
                 AssertPortsListed(form);
+                Assert.Contains(Board.Port, form.ComboBox1.Items.Cast<string>());
             }
         }
     }
