@@ -95,8 +95,8 @@ namespace BMS_Monitor
             // 背景色を設定する
             Panel1.Width = 2132;
             Panel1.Height = 486;
-            // The form height follows the panel's top edge: 540 + 56 = 596.
-            Size = new Size(1148, 540 + Panel1.Location.Y);
+            // The form is tall enough for the 270 pixel log and a margin: 540 + 270 + 25 = 835.
+            Size = new Size(1148, 540 + 270 + LABEL_HEIGHT);
             BackColor = Color.FromArgb(0, 0, 0);
             // The log sits below the 486 pixel panel and starts at y = 540.
             TextBox1.Location = new Point(TEXTBOX_HEIGHT, 540);

@@ -107,6 +107,8 @@ namespace BMS_Monitor
                     board.Send(Line("1", "3.5", n.ToString()));
                 }
                 Assert.True(Form1Tests.WaitFor(() => Enumerable.Range(1, 21).All(n => Logged(form, Line("1", "3.5", n.ToString())))));
+                // The log is tall enough to read several lines of its font.
+                Assert.True(form.TextBox1.Height >= 5 * form.TextBox1.Font.Height);
 
                 board.Send(Line("1", "3.5", "22"));
 
