@@ -1,5 +1,6 @@
 namespace BMS_Monitor
 {
+    using System;
     using System.Drawing;
     using System.Linq;
     using System.Windows.Forms;
@@ -30,7 +31,7 @@ namespace BMS_Monitor
 
         private static bool Logged(Form1 form, string line)
         {
-            return form.TextBox1.Text.Contains(line + "\r\n") || form.TextBox1.Text.Contains(line + "\n");
+            return form.TextBox1.Text.Contains(line + Environment.NewLine);
         }
 
         [Fact]
