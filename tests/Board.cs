@@ -13,13 +13,14 @@ namespace BMS_Monitor
         public Board()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "stubs", "board.sh")))
+            string script;
+            while (!File.Exists(script = Path.Combine(dir.FullName, "stubs", "board.sh")))
             {
                 dir = dir.Parent;
             }
             // A link left by a killed run would pass for the new port.
             File.Delete(Port);
-            var info = new ProcessStartInfo("bash", Path.Combine(dir.FullName, "stubs", "board.sh") + " " + Port)
+            var info = new ProcessStartInfo("bash", script + " " + Port)
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true
