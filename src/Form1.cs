@@ -220,24 +220,35 @@ namespace BMS_Monitor
         {
             // COMポートと通信速度を指定する
             SerialPort1.BaudRate = BAUD_RATE;
-            // The port name is taken from the selected item at connect time. The baud rate is
-            // fixed at 115200.
-            SerialPort1.PortName = Conversions.ToString(ComboBox1.SelectedItem);
+            try
+            {
+                // The port name is taken from the selected item at connect time. The baud rate is
+                // fixed at 115200.
+                SerialPort1.PortName = Conversions.ToString(ComboBox1.SelectedItem);
 
-            // COMポート通信開始
-            Connect_Button.Enabled = false;
-            // The buttons switch before Open, so a failing Open leaves Connect disabled.
-            Disconnect_Button.Enabled = true;
+                // COMポート通信開始
+                Connect_Button.Enabled = false;
+                // The buttons switch before Open; the catch below switches them back if it fails.
+                Disconnect_Button.Enabled = true;
 
-            // ビジー信号の確認をスタート
+                // ビジー信号の確認をスタート
 
-            Timer1.Enabled = true;
+                Timer1.Enabled = true;
 
 
-            // ご丁寧ExistをしてからOpenする
+                // ご丁寧ExistをしてからOpenする
 
-            if (!SerialPort1.IsOpen)
-                SerialPort1.Open();
+                if (!SerialPort1.IsOpen)
+                    SerialPort1.Open();
+            }
+            catch (Exception ex)
+            {
+                // No port chosen, or one that is gone or in use: stay disconnected and say why.
+                Connect_Button.Enabled = true;
+                Disconnect_Button.Enabled = false;
+                Timer1.Enabled = false;
+                MessageBox.Show(ex.Message);
+            }
         }
 
         private void Disconnect_Button_Click(object sender, EventArgs e)
@@ -386,11 +397,11 @@ namespace BMS_Monitor
 
         public int Change_Label_Text(Control ctrl, string txt, int condition)
         {
-            // The pool task blocks on Invoke, so the serial thread does not wait for the UI.
-            // Updates from successive lines are not guaranteed to run in order.
+            // The task runs on the serial thread and only posts the change with BeginInvoke, so the
+            // serial thread does not wait for the UI and the changes apply in the order they came.
             Task change_Label_Text = new Task((Action)(() =>
             {
-                ctrl.Invoke((MethodInvoker)(() =>
+                ctrl.BeginInvoke((MethodInvoker)(() =>
                 {
                     ctrl.Text = txt;
                     switch (condition)
@@ -420,7 +431,7 @@ namespace BMS_Monitor
                 ));
             }
             ));
-            change_Label_Text.Start();
+            change_Label_Text.RunSynchronously();
 
             return 0;
         }
@@ -429,7 +440,7 @@ namespace BMS_Monitor
         {
             // The whole text is rebuilt on every line. The counter reset above keeps it to about
             // 22 lines between clears.
-            Task add_Text_To_Edit_Text = new Task((Action)(() => TextBox1.Invoke((Action)(() =>
+            Task add_Text_To_Edit_Text = new Task((Action)(() => TextBox1.BeginInvoke((Action)(() =>
             {
                 TextBox1.Text = TextBox1.Text + txt + Environment.NewLine;
                 TextBox1.SelectionStart = TextBox1.TextLength;
@@ -439,18 +450,18 @@ namespace BMS_Monitor
                 TextBox1.Height = this.Height - TextBox1.Location.Y - LABEL_HEIGHT;
             }
             ))));
-            add_Text_To_Edit_Text.Start();
+            add_Text_To_Edit_Text.RunSynchronously();
             return 0;
         }
 
         public int Delete_All_Text()
         {
-            Task delete_All_Text = new Task(() => TextBox1.Invoke(new Action(() =>
+            Task delete_All_Text = new Task(() => TextBox1.BeginInvoke(new Action(() =>
             {
                 TextBox1.Text = "";
             }
             )));
-            delete_All_Text.Start();
+            delete_All_Text.RunSynchronously();
             return 0;
         }
     }

@@ -1,6 +1,7 @@
 namespace BMS_Monitor
 {
     using System;
+    using System.Collections.Generic;
     using System.Drawing;
     using System.Linq;
     using System.Windows.Forms;
@@ -45,6 +46,37 @@ namespace BMS_Monitor
                 Assert.Equal(115200, form.SerialPort1.BaudRate);
                 Assert.False(form.Connect_Button.Enabled);
                 Assert.True(form.Disconnect_Button.Enabled);
+            }
+        }
+
+        [Fact]
+        public void Connect_ToAPortThatIsGoneStaysDisconnectedAndSaysSo()
+        {
+            using (var form = Form1Tests.Shown())
+            {
+                using (var board = new Board())
+                {
+                    form.Scan_Button.PerformClick();
+                    form.ComboBox1.SelectedItem = Board.Port;
+                }
+                // The message box is modal: this timer, run by its loop, closes it.
+                var shown = new List<Form>();
+                using (var timer = new Timer { Interval = 100 })
+                {
+                    timer.Tick += (sender, e) =>
+                    {
+                        shown.AddRange(Application.OpenForms.Cast<Form>().Where(f => f != form));
+                        shown.ForEach(f => f.Close());
+                    };
+                    timer.Start();
+                    form.Connect_Button.PerformClick();
+                }
+
+                Assert.NotEmpty(shown);
+                Assert.False(form.SerialPort1.IsOpen);
+                Assert.True(form.Connect_Button.Enabled);
+                Assert.False(form.Disconnect_Button.Enabled);
+                Assert.False(form.Timer1.Enabled);
             }
         }
 
