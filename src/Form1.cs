@@ -21,7 +21,7 @@ namespace BMS_Monitor
         public const int LABEL_WIDTH = 80;
         public const int LABEL_HEIGHT = 25;
         public const int LABEL_MARGIN = 2;
-        public const int TEXTBOX_HEIGHT = 10;
+        public const int TEXTBOX_LEFT = 10;
         public Color TITLE_BACKGROUND_COLOR = Color.FromArgb(200, 200, 255);
         public Color NORMAL_LABEL_BACKGROUND_COLOR = Color.FromArgb(255, 255, 255);
         public Color NORMAL_LABEL_FOREGROUND_COLOR = Color.FromArgb(0, 0, 0);
@@ -99,7 +99,7 @@ namespace BMS_Monitor
             Size = new Size(1148, 540 + 270 + LABEL_HEIGHT);
             BackColor = Color.FromArgb(0, 0, 0);
             // The log sits below the 486 pixel panel and starts at y = 540.
-            TextBox1.Location = new Point(TEXTBOX_HEIGHT, 540);
+            TextBox1.Location = new Point(TEXTBOX_LEFT, 540);
             TextBox1.Width = 1066;
             TextBox1.Height = 270;
 
@@ -312,10 +312,9 @@ namespace BMS_Monitor
 
                         // A valid line splits on '$' into 25 fields: field 0 is the segment
                         // number, fields 1 to 12 are cell voltages and fields 13 to 24 are
-                        // temperatures (1 + 2 × CELLS = 25). LABEL_HEIGHT happens to equal 25, so
-                        // changing it or CELLS changes which lines are accepted. Lines of any
-                        // other length are only logged.
-                        if (Data_str.Length == LABEL_HEIGHT)
+                        // temperatures (1 + 2 × CELLS = 25). Lines of any other length are only
+                        // logged.
+                        if (Data_str.Length == 1 + 2 * CELLS)
                         {
                             // Only accepted lines are counted. On the 22nd line (counter 22 > 21),
                             // the counter resets, both buffers are dropped, and the log is
