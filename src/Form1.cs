@@ -109,8 +109,6 @@ namespace BMS_Monitor
             var y = 1;
             // 列方向ラベルの生成
 
-            Label Hori_Label;
-
             for (y = 1; y <= SEGMENTS; y += 1)
             {
                 for (x = 1; x <= CELLS; x += 1)
@@ -120,16 +118,15 @@ namespace BMS_Monitor
                     // Cells sit on an 82 × 27 pixel grid, with column 0 and row 0 left for titles.
                     // For example, S1C1V is at (82, 27) and S7C12V at (984, 189).
                     newLabel.Location = new Point(x * (LABEL_WIDTH + LABEL_MARGIN), y * (LABEL_HEIGHT + LABEL_MARGIN));
-                    newLabel.BackColor = Color.FromArgb(255, 255, 255);
-                    newLabel.Height = (LABEL_HEIGHT);
-                    newLabel.Width = (LABEL_WIDTH);
+                    newLabel.BackColor = NORMAL_LABEL_BACKGROUND_COLOR;
+                    newLabel.Height = LABEL_HEIGHT;
+                    newLabel.Width = LABEL_WIDTH;
                     // The name must match the pattern built in DoWork, "S{segment}C{cell}V", or
                     // updates for this label throw and are skipped.
                     newLabel.Name = "S" + y.ToString() + "C" + x.ToString() + "V";
 
-                    Hori_Label = newLabel;
                     // コントロールの追加
-                    Panel1.Controls.Add(Hori_Label);
+                    Panel1.Controls.Add(newLabel);
                 }
 
                 // 行方向ラベルの作成
@@ -139,8 +136,8 @@ namespace BMS_Monitor
                     Text = "Seg " + y.ToString(),
                     Location = new Point(0, y * (LABEL_HEIGHT + LABEL_MARGIN)),
                     BackColor = TITLE_BACKGROUND_COLOR,
-                    Height = (LABEL_HEIGHT),
-                    Width = (LABEL_WIDTH),
+                    Height = LABEL_HEIGHT,
+                    Width = LABEL_WIDTH,
                     Name = "TitleY"
                 };
                 // コントロールの追加
@@ -155,8 +152,8 @@ namespace BMS_Monitor
                     Text = "C" + x.ToString() + "V",
                     Location = new Point(x * (LABEL_WIDTH + LABEL_MARGIN), 0),
                     BackColor = TITLE_BACKGROUND_COLOR,
-                    Height = (LABEL_HEIGHT),
-                    Width = (LABEL_WIDTH),
+                    Height = LABEL_HEIGHT,
+                    Width = LABEL_WIDTH,
                     Name = "TitleX"
                 };
                 Panel1.Controls.Add(newLabel);
@@ -172,16 +169,15 @@ namespace BMS_Monitor
                     // 243), segment 1 is row 10 (y = 270) and segment 7 is row 16 (y = 432),
                     // ending at 457, inside the 486 pixel panel.
                     newLabel.Location = new Point(x * (LABEL_WIDTH + LABEL_MARGIN), (SEGMENTS + y + 2) * (LABEL_HEIGHT + LABEL_MARGIN));
-                    newLabel.BackColor = Color.FromArgb(255, 255, 255);
-                    newLabel.Height = (LABEL_HEIGHT);
-                    newLabel.Width = (LABEL_WIDTH);
+                    newLabel.BackColor = NORMAL_LABEL_BACKGROUND_COLOR;
+                    newLabel.Height = LABEL_HEIGHT;
+                    newLabel.Width = LABEL_WIDTH;
                     // The "T" suffix keeps temperature names distinct from voltage names for the
                     // same segment and cell.
                     newLabel.Name = "S" + y.ToString() + "C" + x.ToString() + "T";
 
-                    Hori_Label = newLabel;
                     // コントロールの追加
-                    Panel1.Controls.Add(Hori_Label);
+                    Panel1.Controls.Add(newLabel);
                 }
 
                 // 行方向ラベルの作成
@@ -191,8 +187,8 @@ namespace BMS_Monitor
                     Text = "Seg " + y.ToString(),
                     Location = new Point(0, (y + SEGMENTS + 2) * (LABEL_HEIGHT + LABEL_MARGIN)),
                     BackColor = TITLE_BACKGROUND_COLOR,
-                    Height = (LABEL_HEIGHT),
-                    Width = (LABEL_WIDTH),
+                    Height = LABEL_HEIGHT,
+                    Width = LABEL_WIDTH,
                     Name = "TitleY"
                 };
                 // コントロールの追加
@@ -207,8 +203,8 @@ namespace BMS_Monitor
                     Text = "C" + x.ToString() + "T",
                     Location = new Point(x * (LABEL_WIDTH + LABEL_MARGIN), (SEGMENTS + 2) * (LABEL_HEIGHT + LABEL_MARGIN)),
                     BackColor = TITLE_BACKGROUND_COLOR,
-                    Height = (LABEL_HEIGHT),
-                    Width = (LABEL_WIDTH),
+                    Height = LABEL_HEIGHT,
+                    Width = LABEL_WIDTH,
                     Name = "TitleX"
                 };
                 Panel1.Controls.Add(newLabel);
