@@ -323,7 +323,7 @@ namespace BMS_Monitor
 
                                 SerialPort1.DiscardInBuffer();
                                 SerialPort1.DiscardOutBuffer();
-                                System.Threading.Thread.Sleep(100);
+                                Thread.Sleep(100);
 
                                 Delete_All_Text();
                             }
@@ -333,7 +333,7 @@ namespace BMS_Monitor
                             Control[] ctrl;
                             int Start_flag;
 
-                            for (int i = 1, loopTo = CELLS; i <= loopTo; i++)
+                            for (int i = 1; i <= CELLS; i++)
                             {
 
                                 // Voltage詳細
@@ -394,7 +394,7 @@ namespace BMS_Monitor
         {
             // The task runs on the serial thread and only posts the change with BeginInvoke, so the
             // serial thread does not wait for the UI and the changes apply in the order they came.
-            Task change_Label_Text = new Task((Action)(() =>
+            Task change_Label_Text = new Task(() =>
             {
                 ctrl.BeginInvoke((MethodInvoker)(() =>
                 {
@@ -425,7 +425,7 @@ namespace BMS_Monitor
                 }
                 ));
             }
-            ));
+            );
             change_Label_Text.RunSynchronously();
 
             return 0;
@@ -435,7 +435,7 @@ namespace BMS_Monitor
         {
             // The whole text is rebuilt on every line. The counter reset above keeps it to about
             // 22 lines between clears.
-            Task add_Text_To_Edit_Text = new Task((Action)(() => TextBox1.BeginInvoke((Action)(() =>
+            Task add_Text_To_Edit_Text = new Task(() => TextBox1.BeginInvoke((Action)(() =>
             {
                 TextBox1.Text = TextBox1.Text + txt + Environment.NewLine;
                 TextBox1.SelectionStart = TextBox1.TextLength;
@@ -444,7 +444,7 @@ namespace BMS_Monitor
                 TextBox1.Width = this.Width - 4;
                 TextBox1.Height = this.Height - TextBox1.Location.Y - LABEL_HEIGHT;
             }
-            ))));
+            )));
             add_Text_To_Edit_Text.RunSynchronously();
             return 0;
         }
